@@ -216,8 +216,8 @@ namespace SYROREX
                 bool amfm = AmFmSwitch();
                 Debug.WriteLine("AmFmSwitch: " + amfm);
             }
-            if (band == RADIO_TUNE_BAND.RADIO_AM1 || (band == RADIO_TUNE_BAND.RADIO_AM2
-                && currentband1 != 3) )						// switch..
+            if ((band == RADIO_TUNE_BAND.RADIO_AM1 || band == RADIO_TUNE_BAND.RADIO_AM2)
+                && currentband1 != 3)						// switch..
             {
                 // From band code 0 a single toggle is not enough, so one extra toggle runs first,
                 // followed by a pause before the second.
