@@ -245,7 +245,7 @@ namespace SYROREX
             // reading and not a frequency.
             if (GetRadio(ref result))
             {
-                return (int)result.Freq;
+                return result.Freq;
             }
             return 0;
         }
@@ -259,7 +259,7 @@ namespace SYROREX
             RadioCtr result = new RadioCtr();
             if (GetRadio(ref result))
             {
-                return (int)result.CurrentBand;
+                return result.CurrentBand;
             }
             return 0;
         }
