@@ -160,9 +160,9 @@ namespace SYROREX
 
         public void UnMute()
         {
-            // Only the OpenSY result is logged; the OpenRadio result is overwritten.
-            bool open = OpenRadio();
-            open = OpenSY();
+            // Only the OpenSY result is logged; the OpenRadio result is not kept.
+            OpenRadio();
+            bool open = OpenSY();
             Debug.WriteLine("UnmuteRadio: " + open);
         }
         
