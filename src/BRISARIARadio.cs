@@ -206,22 +206,22 @@ namespace SYROREX
 
         public bool SetTuneBand(RADIO_TUNE_BAND band)
         {
-            int currentband1 = GetBand();
-            Debug.WriteLine("Band(1): " + currentband1);
+            int currentBand = GetBand();
+            Debug.WriteLine("Band(1): " + currentBand);
 
             // AmFmSwitch toggles rather than selects, so FM is requested only when GetBand reports
             // band code 3; any other reading is left alone.
-            if (band == RADIO_TUNE_BAND.RADIO_FM && currentband1 == 3)		// switch..
+            if (band == RADIO_TUNE_BAND.RADIO_FM && currentBand == 3)		// switch..
             {
                 bool amfm = AmFmSwitch();
                 Debug.WriteLine("AmFmSwitch: " + amfm);
             }
             if ((band == RADIO_TUNE_BAND.RADIO_AM1 || band == RADIO_TUNE_BAND.RADIO_AM2)
-                && currentband1 != 3)						// switch..
+                && currentBand != 3)						// switch..
             {
                 // From band code 0 a single toggle is not enough, so one extra toggle runs first,
                 // followed by a pause before the second.
-                if (currentband1 == 0)
+                if (currentBand == 0)
                 {
                     Debug.WriteLine("switch twice to AM");
                     AmFmSwitch();
